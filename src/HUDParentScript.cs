@@ -226,7 +226,7 @@ public class HUDParentScript : BaseObjectScript
 	{
 		if (floatingTextInfos [lastFloatingTextPos].lifetime > 0f) {
 			Vector3 endPos = floatingTextInfos [lastFloatingTextPos].tween_textObj.transform.position + posDelta;
-			StartCoroutine (floatingTextInfos [lastFloatingTextPos].tween_textObj.TweenPosition (endPos, Vector3.zero, floatingTextInfos [lastFloatingTextPos].lifetime, 0f, EaseType.CubicEaseIn, string.Empty));
+			StartCoroutine (floatingTextInfos [lastFloatingTextPos].tween_textObj.TweenPosition (endPos, Vector3.zero, floatingTextInfos [lastFloatingTextPos].lifetime, 0f, (int)easeTypeEnum.QUAD_EASE_IN, string.Empty));
 		}
 	}
 

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class SoundScript_AR : BaseObjectScript
+{
+	public bool showDebugData;
+}
