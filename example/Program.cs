@@ -26,6 +26,7 @@ string Run (string[] w)
 	float F (int i) => float.Parse (w [i], CultureInfo.InvariantCulture);
 	string Text (int from) => string.Join (" ", w.Skip (from));
 	Vector3 At () => new Vector3 (F (1), F (2), 0f);
+	Color Faded (Color c) => new Color (c.r, c.g, c.b, F (1));
 	switch (w [0]) {
 	case "wait":
 		scene.Wait (F (1));
@@ -79,15 +80,13 @@ string Run (string[] w)
 		tween.StartCoroutine (tween.TweenRotation (F (1), F (2), 0f, ease, string.Empty));
 		break;
 	case "fade":
-		Color spriteColor = tween.myTweenSprite.color;
-		tween.StartCoroutine (tween.TweenColor (spriteColor, new Color (spriteColor.r, spriteColor.g, spriteColor.b, F (1)), F (2), 0f, ease, string.Empty));
+		tween.StartCoroutine (tween.TweenColor (tween.myTweenSprite.color, Faded (tween.myTweenSprite.color), F (2), 0f, ease, string.Empty));
 		break;
 	case "grow":
 		tween.StartCoroutine (tween.TweenScale (Vector3.one * F (1), F (2), 0f, ease, string.Empty));
 		break;
 	case "textfade":
-		Color textColor = tween.myTweenText.color;
-		tween.StartCoroutine (tween.TweenTextColor (textColor, new Color (textColor.r, textColor.g, textColor.b, F (1)), F (2), 0f, ease, string.Empty));
+		tween.StartCoroutine (tween.TweenTextColor (tween.myTweenText.color, Faded (tween.myTweenText.color), F (2), 0f, ease, string.Empty));
 		break;
 	case "textgrow":
 		tween.StartCoroutine (tween.TweenTextScale (tween.myTweenText.scale, Vector3.one * F (1), F (2), 0f, ease, string.Empty));
