@@ -104,7 +104,7 @@ string Run (string[] w)
 	default:
 		return "Unknown command: " + string.Join (" ", w);
 	}
-	return "Tween started: " + string.Join (" ", w);
+	return "Tween object: " + string.Join (" ", w);
 }
 
 string State ()
