@@ -123,7 +123,7 @@ public class HUDParentScript : BaseObjectScript
 		floatingTextInfos [lastFloatingTextPos].textMesh.gameObject.SetActive (true);
 		floatingTextInfos [lastFloatingTextPos].textMesh.text = theText;
 		floatingTextInfos [lastFloatingTextPos].lifetime = floatingTextInfos [lastFloatingTextPos].lifetimeMax;
-		floatingTextInfos [lastFloatingTextPos].textMesh.transform.localRotation = new Quaternion (0f, 0f, 0f, 0f);
+		floatingTextInfos [lastFloatingTextPos].textMesh.transform.localRotation = Quaternion.identity;
 		floatingTextInfos [lastFloatingTextPos].textMesh.transform.Rotate (Vector3.forward, rot);
 		floatingTextInfos [lastFloatingTextPos].textMesh.scale = new Vector3 (scale, scale, scale);
 		floatingTextInfos [lastFloatingTextPos].gravityEnabled = gravityEnabled;

@@ -112,7 +112,7 @@ namespace UnityEngine
 		public Vector3 localScale = Vector3.one;
 
 		public Vector3 localPosition { get => position; set => position = value; }
-		public Quaternion rotation { get => rot; set => rot = value.Normalized (); }
+		public Quaternion rotation { get => rot; set => rot = value; }
 		public Quaternion localRotation { get => rotation; set => rotation = value; }
 
 		public void Rotate (Vector3 axis, float angle, Space relativeTo = Space.Self)
@@ -235,7 +235,7 @@ namespace UnityEngine
 		public override string ToString () => $"({x:0.00}, {y:0.00}, {z:0.00})";
 	}
 
-	// Quaternion math through System.Numerics; an all-zero quaternion stands for no rotation.
+	// Quaternion math through System.Numerics.
 	public struct Quaternion
 	{
 		public float x, y, z, w;
@@ -246,7 +246,6 @@ namespace UnityEngine
 		System.Numerics.Quaternion N => new System.Numerics.Quaternion (x, y, z, w);
 		static Quaternion From (System.Numerics.Quaternion q) => new Quaternion (q.X, q.Y, q.Z, q.W);
 
-		internal Quaternion Normalized () => N.LengthSquared () == 0f ? identity : From (System.Numerics.Quaternion.Normalize (N));
 		internal static Quaternion AngleAxis (float angle, Vector3 axis) => From (System.Numerics.Quaternion.CreateFromAxisAngle (new System.Numerics.Vector3 (axis.x, axis.y, axis.z), angle * (float)System.Math.PI / 180f));
 		public static Quaternion operator * (Quaternion a, Quaternion b) => From (a.N * b.N);
 		public static Quaternion Lerp (Quaternion a, Quaternion b, float t) => From (System.Numerics.Quaternion.Lerp (a.N, b.N, Mathf.Clamp (t, 0f, 1f)));

@@ -75,9 +75,11 @@ public class JobTests
 	public void FloatingTextIsPlacedFadesAndIsEmptiedInItsSlotsInTurn ()
 	{
 		scene.Wait (frame);
-		hud.AddFloatingText ("Hi", new Vector3 (1f, 2f, 0f), 0, 1f);
+		hud.AddFloatingText ("Hi", new Vector3 (1f, 2f, 0f), 90, 1f);
 		tk2dTextMesh text = scene.FloatingTexts [1].textMesh;
 		Assert.Equal ("Hi", text.text);
+		Assert.Equal (0.7071f, text.transform.rotation.z, 4);
+		Assert.Equal (0.7071f, text.transform.rotation.w, 4);
 		Assert.Equal ((1f, 2f, -2.6f), (text.transform.position.x, text.transform.position.y, text.transform.position.z));
 		scene.Wait (frame);
 		Assert.Equal (0.95f, text.color.a);
