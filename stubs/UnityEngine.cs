@@ -107,18 +107,17 @@ namespace UnityEngine
 	// There is no parenting: position and localPosition are one value, as are rotation and localRotation.
 	public class Transform : Component
 	{
-		Quaternion rot = Quaternion.identity;
 		public Vector3 position;
+		public Quaternion rotation = Quaternion.identity;
 		public Vector3 localScale = Vector3.one;
 
 		public Vector3 localPosition { get => position; set => position = value; }
-		public Quaternion rotation { get => rot; set => rot = value; }
 		public Quaternion localRotation { get => rotation; set => rotation = value; }
 
 		public void Rotate (Vector3 axis, float angle, Space relativeTo = Space.Self)
 		{
 			Quaternion turn = Quaternion.AngleAxis (angle, axis);
-			rotation = relativeTo == Space.World ? turn * rot : rot * turn;
+			rotation = relativeTo == Space.World ? turn * rotation : rotation * turn;
 		}
 
 		public void Rotate (Vector3 eulers)
