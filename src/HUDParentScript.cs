@@ -63,10 +63,10 @@ public class HUDParentScript : BaseObjectScript
 			fpsCounter = 0;
 		}
 
-		UpdatefloatingText ();
+		UpdateFloatingText ();
 	}
 
-	private void UpdatefloatingText ()
+	private void UpdateFloatingText ()
 	{
 		float floatPercent = 0f;
 		Color tempColor = Color.white;
@@ -88,7 +88,7 @@ public class HUDParentScript : BaseObjectScript
 					//Applying gravity to text?
 					if (floatingTextInfos [i].gravityEnabled) {
 						floatingTextInfos [i].moveSpeed.x *= textSpeedDampening;
-						floatingTextInfos [i].moveSpeed.y += (textGravity) * GetTimeDelta ();
+						floatingTextInfos [i].moveSpeed.y += textGravity * GetTimeDelta ();
 						if (floatingTextInfos [i].moveSpeed.y < maxTextFallSpeed)
 							floatingTextInfos [i].moveSpeed.y = maxTextFallSpeed;
 					}
