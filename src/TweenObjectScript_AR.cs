@@ -8,7 +8,7 @@ using System.Collections.Generic;
 /// </summary>
 public class TweenObjectScript_AR : BaseObjectScript
 {
-	// Sprite Type Object - can have one or the other, nut not both
+	// Sprite Type Object - can have one or the other, but not both
 	public tk2dSprite myTweenSprite;
 	public tk2dAnimatedSprite myTweenAnimSprite;
 	
@@ -354,7 +354,7 @@ public class TweenObjectScript_AR : BaseObjectScript
 		
 		myTweenSprite.color = finalColor;
 		// A sprite that ends fully transparent has its renderer switched off.
-		myTweenSprite.renderer.enabled = myTweenSprite.color.a > 0f ? true : false;
+		myTweenSprite.renderer.enabled = myTweenSprite.color.a > 0f;
 		
 		isTweenRunning[thisTweenNum] = false;
 	
