@@ -13,7 +13,7 @@ public class HUDScript_AR : HUDParentScript
 	private bool isLargeScreen;
 	internal float versionNum = 0.83f;
 	internal int currentMenu;
-	private int currentEffectType = 1;
+	private int currentEffectType = (int)effectTypeEnum.ANIMALS_CATS;
 
 	private bool loadStarted;
 	private bool doneLoading;
@@ -118,7 +118,7 @@ public class HUDScript_AR : HUDParentScript
 			screenHeightMod = Screen.width * 0.667f;
 		}
 
-		float fac = (float)Screen.height / (float)Screen.width;
+		float fac = (float)Screen.height / Screen.width;
 
 		//If device has a 3:4 screen, true
 		if (fac >= 0.74f && fac <= 0.76f) {
