@@ -4,15 +4,15 @@ using Xunit;
 
 [assembly: CollectionBehavior (DisableTestParallelization = true)]
 
-// One test a job of shared/JOBS.md, each in a new scene on a cleared player
-public class JobTests
+// One test a job of the HUD, each in a new scene on a cleared player
+public class HUDTests
 {
 	const float frame = 1f / 60f;
 	Scene scene;
 	HUDScript_AR hud;
 	TweenObjectScript_AR tween;
 
-	public JobTests ()
+	public HUDTests ()
 	{
 		NewScene ();
 	}
